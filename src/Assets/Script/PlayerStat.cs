@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayerStat : MonoBehaviour
+{
+    private void Awake()
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class CheckPoint : MonoBehaviour
+{
+    //---------------------
+    void Start()
+    {
+        
+    }
+
+    //---------------------
+    void Update()
+    {
+        
+    }
+}
