@@ -45,7 +45,7 @@ public class WeakSpot : MonoBehaviour
 
     private IEnumerator MovePlayer(Collider2D other)
     {
-        iTween.MoveTo(other.gameObject, iTween.Hash("path", _respawnPoint, "time", 1f, "easetype", iTween.EaseType.linear, "oncomplete", "EnablePlayerMovement"));
+        iTween.MoveTo(other.gameObject, iTween.Hash("path", _respawnPoint, "time", 1f, "easetype", iTween.EaseType.linear, "oncomplete", "EnableMovement"));
 
         yield return new WaitForSeconds(1f);
 

@@ -15,7 +15,7 @@ public class ArrowScript : MonoBehaviour
     {
         _target = GameObject.FindWithTag("Player").transform;
         _positionOfTarget = new Vector3(_target.position.x, _target.position.y - 0.5f, 0);
-        _directionOfTarget = (_positionOfTarget - transform.position) * 15;
+        _directionOfTarget = transform.position + (_positionOfTarget - transform.position) * 15;
         Vector3 direction = _positionOfTarget - transform.position;
         float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(0, 0, angle + _startAngle);
