@@ -115,7 +115,20 @@ namespace UnityEngine
                 method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 _methods[(type, message)] = method;
             }
-            method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+            Logged(type.Name + "." + message, () => method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null));
+        }
+
+        // As in Unity, a script's error is logged and the game goes on
+        private static void Logged(string where, Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e.GetType().Name + " in " + where + ": " + e.Message);
+            }
         }
 
         // To the enabled scripts of an active object
@@ -163,7 +176,9 @@ namespace UnityEngine
         private static void Resume(Coroutine coroutine)
         {
             coroutine._lastFrame = _frame;
-            if (!coroutine._routine.MoveNext())
+            bool running = false;
+            Logged(coroutine._owner.GetType().Name + " coroutine", () => running = coroutine._routine.MoveNext());
+            if (!running)
             {
                 _coroutines.Remove(coroutine);
             }
