@@ -19,7 +19,7 @@ public static class Scenes
         MakePlayer();
         MakeCamera();
         MakeCanvas();
-        MakeLevel(50f);
+        MakeLevel(50f, 50f);
 
         Solid(Make("Ground", 12.5f, -0.5f), 35f, 1f).gameObject.layer = GroundLayer;
         Solid(Make("Ground", 41.5f, -0.5f), 17f, 1f).gameObject.layer = GroundLayer;
@@ -58,7 +58,7 @@ public static class Scenes
 
     public static void Level2()
     {
-        MakeLevel(40f);
+        MakeLevel(40f, 60f);
         Solid(Make("Ground", 27.5f, -0.5f), 65f, 1f).gameObject.layer = GroundLayer;
 
         GameObject bossZone = Make("BossZone", 30f, 3f, null, "BossZone");
@@ -81,7 +81,7 @@ public static class Scenes
         bossScript._bossManager = bossManager;
         bossScript._colorPhase = new[] { Color.white, new Color(1f, 0.6f, 0f), Color.red };
         bossScript._particles = MakeParticles();
-        bossScript._fireball = MakeArrow("Fireball", 4f, 20f);
+        bossScript._fireball = MakeArrow("Fireball", 2.5f, 20f);
         bossScript._enemy = MakeEnemy(0f, true);
         bossScript._enemy.GetComponent<EnemyController>()._waypoints = new Transform[0];
         bossScript._shooter = MakeShooter("Shooter", 0f, 0f, 24f, 10f, true);
@@ -155,9 +155,11 @@ public static class Scenes
         manager._textWhenDie.AddComponent<Text>();
     }
 
-    // The spawn and the zones that hold the camera back
-    private static void MakeLevel(float right)
+    // The spawn, the zones that hold the camera back, and walls at both ends of the ground
+    private static void MakeLevel(float right, float end)
     {
+        Solid(Make("Wall", -5.5f, 5f), 1f, 12f);
+        Solid(Make("Wall", end + 0.5f, 5f), 1f, 12f);
         Make("PlayerSpawn", 0f, 1f, null, "PlayerSpawn").AddComponent<PlayerSpawn>();
         Make("LeftZone", 0f, 2f);
         Make("RightZone", right, 2f);
