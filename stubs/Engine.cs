@@ -54,8 +54,7 @@ namespace UnityEngine
             _heldBefore = _held;
             _held = new HashSet<KeyCode>(heldKeys);
 
-            MonoBehaviour[] fresh = Behaviours().Where(b => !b._awoken).ToArray();
-            foreach (MonoBehaviour behaviour in fresh)
+            foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b._awoken))
             {
                 behaviour._awoken = true;
                 Send(behaviour, "Awake");
