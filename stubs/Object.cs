@@ -125,6 +125,8 @@ namespace UnityEngine
         internal bool _started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+
+        public void StopCoroutine(Coroutine routine) => Engine._coroutines.Remove(routine);
     }
 
     // A child keeps its offset from its parent and moves with it; scale and rotation stay its own

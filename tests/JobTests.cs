@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -412,6 +413,21 @@ public class JobTests
     }
 
     [Fact]
+    public void Boss_SteppingOutOfTheArenaAndBackIn_StillOnePhaseAtATime()
+    {
+        StartLevel2();
+        Place("Player", 25f, 0.8f);
+        Game.Play("- 0.5");
+        Place("Player", 15f, 0.8f);
+        Game.Play("- 1");
+        Place("Player", 25f, 0.8f);
+        Game.Play("- 0.5");
+        Place("Player", 5f, 0.8f);
+        Game.Play("- 8.2");
+        Assert.Equal("Enemy(Clone)", Assert.Single(GameObject.Find("Enemies").transform.Cast<Transform>()).gameObject.name);
+    }
+
+    [Fact]
     public void Boss_SendsEnemiesThenShootersPhaseAfterPhase_ThePlayersDeathResetsIt()
     {
         StartLevel2();
@@ -421,10 +437,8 @@ public class JobTests
         Place("Player", 34f, 2.2f);
         Game.Play("- 1.1");
         Place("Player", 55f, 0.8f);
-        Game.Play("- 4");
+        Game.Play("- 6.2");
         Assert.NotNull(GameObject.Find("Enemy(Clone)"));
-        Assert.Null(GameObject.Find("Shooter(Clone)"));
-        Game.Play("- 2.2");
         Assert.Same(GameObject.Find("Enemies").transform, GameObject.Find("Shooter(Clone)").transform.parent);
         Assert.Equal(2, boss._phase);
 

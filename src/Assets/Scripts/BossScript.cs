@@ -13,6 +13,7 @@ public class BossScript : MonoBehaviour
     //attack
     public int _phase = 1;
     public bool _stopPhase = false;
+    private Coroutine _phaseCoroutine;
     
     //fireball projectiles
     public GameObject _fireball;
@@ -48,7 +49,10 @@ public class BossScript : MonoBehaviour
     public void LaunchNewPhase(int phase)
     {
         _stopPhase = false;
-        StartCoroutine(Phase(phase));
+        if(phase == _phase && _phaseCoroutine != null) { //the loop still running stops first: one phase at a time
+            StopCoroutine(_phaseCoroutine);
+        }
+        _phaseCoroutine = StartCoroutine(Phase(phase));
     }
 
     //--------------
