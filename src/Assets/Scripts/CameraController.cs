@@ -58,24 +58,24 @@ public class CameraController : MonoBehaviour
     //--------------------
     private void FollowPlayer()
     {
-        Vector3 _movePoint = _player.transform.position + _posOffset;
-        if(_movePoint.x < _leftZone.transform.position.x)
+        Vector3 movePoint = _player.transform.position + _posOffset;
+        if(movePoint.x < _leftZone.transform.position.x)
         {
-            _movePoint.x = _leftZone.transform.position.x;
+            movePoint.x = _leftZone.transform.position.x;
         }
-        if(_movePoint.x > _rightZone.transform.position.x)
+        if(movePoint.x > _rightZone.transform.position.x)
         {
-            _movePoint.x = _rightZone.transform.position.x;
+            movePoint.x = _rightZone.transform.position.x;
         }
-        if(_movePoint.y > _upZone.transform.position.y)
+        if(movePoint.y > _upZone.transform.position.y)
         {
-            _movePoint.y = _upZone.transform.position.y;
+            movePoint.y = _upZone.transform.position.y;
         }
-        if(_movePoint.y < _downZone.transform.position.y)
+        if(movePoint.y < _downZone.transform.position.y)
         {
-            _movePoint.y = _downZone.transform.position.y;
+            movePoint.y = _downZone.transform.position.y;
         }
-        transform.position = Vector3.SmoothDamp(transform.position, _movePoint, ref _velocity, _timeOffset); //permet que la camera se deplace avec un delay "smooth"
+        transform.position = Vector3.SmoothDamp(transform.position, movePoint, ref _velocity, _timeOffset); //permet que la camera se deplace avec un delay "smooth"
     }
     //--------------------
     public void FixCamera()
