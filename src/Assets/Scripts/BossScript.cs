@@ -58,12 +58,10 @@ public class BossScript : MonoBehaviour
     //--------------
     private IEnumerator Phase(int phase)
     {
-        int actualPhase = phase;
-        
-        while(actualPhase == _phase && !_stopPhase && !_bossIsDead){
-            ThrowProjectiles(actualPhase);
+        while(phase == _phase && !_stopPhase && !_bossIsDead){
+            ThrowProjectiles(phase);
             yield return new WaitForSeconds(_speedOfPhase);
-            SpwanEnemies(actualPhase);
+            SpwanEnemies(phase);
             yield return new WaitForSeconds(_speedOfPhase);
         }
         
