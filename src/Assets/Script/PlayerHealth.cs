@@ -173,7 +173,7 @@ public class PlayerHealth : MonoBehaviour
             yield return new WaitForSeconds(.02f);
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < _maxHealth; i++)
         {
             Heal(1);
             yield return new WaitForSeconds(1f);
